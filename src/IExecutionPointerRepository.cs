@@ -1,0 +1,7 @@
+using Volo.Abp.Domain.Repositories;
+
+namespace IxvoLio.Abp.Workflow;
+
+public interface IExecutionPointerRepository : IRepository<ExecutionPointer, Guid>
+{
+}

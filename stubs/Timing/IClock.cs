@@ -1,0 +1,7 @@
+// Stand-in for the package Volo.Abp.Timing (not served here).
+namespace Volo.Abp.Timing;
+
+public interface IClock
+{
+    DateTime Now { get; }
+}
