@@ -575,10 +575,9 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
         {
             return 1;
         }
-        // With parents present, only a CounterSign step can pass here, and only when the share of
-        // passed parents reaches PrePassPercentage, e.g. 1 of 2 gives 50.
-        if (step.Participant is { SignType: SignType.CounterSign } &&
-             (100d * pass / total) >= step.PrePassPercentage)
+        // With parents present, a step passes when the share of passed parents reaches
+        // PrePassPercentage, e.g. 1 of 2 gives 50.
+        if ((100d * pass / total) >= step.PrePassPercentage)
         {
             return 1;
         }

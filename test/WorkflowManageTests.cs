@@ -69,6 +69,18 @@ public class WorkflowManageTests : WorkflowTestBase
     }
 
     [Fact]
+    public async Task A_chain_of_two_approved_JointlySign_steps_ends_passed()
+    {
+        var definition = await SaveChainAsync("chain", Step("A", SignType.JointlySign, U1), Step("B", SignType.JointlySign, U2));
+        var instance = await Get<IWorkflowManage>().StartInstanceAsync(definition.Id, U1);
+        await DecideAsync(instance.Id, U1);
+        await DecideAsync(instance.Id, U2);
+
+        var finished = await LoadInstanceAsync(instance.Id);
+        Assert.Equal((1, 1), (finished.Flag, finished.Result));
+    }
+
+    [Fact]
     public async Task CancelInstance_closes_the_open_pointers_and_items_and_refuses_an_ended_instance()
     {
         var definition = await SaveChainAsync("cancel", Step("C", SignType.CounterSign, U1, U2));
