@@ -307,8 +307,9 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
         var definition = await FillDefinitionAsync(instance.DefinitionId).ConfigureAwait(false);
         var step = definition.Steps.Find(p => p.Id.Equals(item.ExecutionPointer.StepId));
 
-        // Any result other than 1 finishes the pointer at once, whatever the sign type.
-        if (result.Result == 1)
+        // A JointlySign rejection finishes the pointer at once; a CounterSign step waits for all
+        // its items, whatever their results.
+        if (result.Result == 1 || step.Participant.SignType == SignType.CounterSign)
         {
             if (step.Participant.SignType == SignType.JointlySign)
             {
@@ -346,7 +347,7 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
             {
                 var items = await _executionPointerItemRepository.GetListAsync(p => p.ExecutionPointerId.Equals(item.ExecutionPointerId)).ConfigureAwait(false);
                 // For CounterSign the pointer closes only after every item has a non-zero Flag, so
-                // the last approver triggers the finish.
+                // the last decision triggers the finish.
                 if (items.All(p => p.Flag != 0))
                 {
                     pointerFinish = true;

@@ -80,6 +80,37 @@ public class WorkflowManageTests : WorkflowTestBase
         Assert.Equal((1, 1), (finished.Flag, finished.Result));
     }
 
+    [Theory]
+    [InlineData(100, -1)]
+    [InlineData(50, 1)]
+    public async Task A_CounterSign_rejection_waits_for_the_others_then_PassPercentage_decides(double passPercentage, int result)
+    {
+        var step = Step("A", SignType.CounterSign, U1, U2);
+        step.Participant.PassPercentage = passPercentage;
+        var instance = await Get<IWorkflowManage>().StartInstanceAsync((await SaveChainAsync("counter", step)).Id, U1);
+
+        await DecideAsync(instance.Id, U1, -1);
+        var running = await LoadInstanceAsync(instance.Id);
+        Assert.Equal(0, running.Flag);
+        Assert.Contains(running.ExecutionPointers[0].Items, i => i.To == U2 && i.Flag == 0);
+        await DecideAsync(instance.Id, U2);
+
+        var finished = await LoadInstanceAsync(instance.Id);
+        Assert.Equal((1, result), (finished.Flag, finished.Result));
+    }
+
+    [Fact]
+    public async Task A_JointlySign_rejection_ends_the_instance_rejected_at_once()
+    {
+        var definition = await SaveChainAsync("jointly", Step("A", SignType.JointlySign, U1, U2));
+        var instance = await Get<IWorkflowManage>().StartInstanceAsync(definition.Id, U1);
+        await DecideAsync(instance.Id, U1, -1);
+
+        var finished = await LoadInstanceAsync(instance.Id);
+        Assert.Equal((1, -1), (finished.Flag, finished.Result));
+        Assert.Single(finished.ExecutionPointers[0].Items);
+    }
+
     [Fact]
     public async Task CancelInstance_closes_the_open_pointers_and_items_and_refuses_an_ended_instance()
     {
