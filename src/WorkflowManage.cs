@@ -262,7 +262,7 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
     }
 
     /// <summary>
-    /// Records one approver's decision. Only the assigned user may act, and only once per item.
+    /// Records one approver's decision. Only the assigned user may act, and only on an open item.
     /// </summary>
     public async Task<bool> ExecutePointerItemAsync(Guid executionPointerItemId, ApprovalResult result)
     {
@@ -273,7 +273,7 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
             throw new BusinessException("审批人不匹配");
         }
 
-        if (item.Flag == 1)
+        if (item.Flag != 0)
         {
             throw new BusinessException("重复审批");
         }
@@ -514,13 +514,13 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
         if (pointer2 != null)
         {
             // The pointer is done once none of its items is open; an empty item list counts as
-            // done.
+            // done and passed.
             pointer2.Flag = pointer2.Items.Any(p => p.Flag == 0) ? 0 : 1;
             pointer2.Result = 0;
             if (pointer2.Flag == 1)
             {
                 pointer2.FinishOn = _clock.Now;
-                if (step.Participant == null)
+                if (step.Participant == null || pointer2.Items.Count == 0)
                 {
                     pointer2.Result = 1;
                 }
@@ -601,7 +601,9 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
 
     /// <summary>
     /// Links lines to their source and target steps by code, recursively from the given step.
-    /// Children are set after recursion, and Parents hold the incoming lines, not steps.
+    /// Children are set after recursion, and Parents hold the incoming lines, not steps. A step whose
+    /// outgoing lines are already linked, as at the end of a line back to an earlier step, is not
+    /// walked again.
     /// </summary>
     private void FillDefinition(List<Step> steps, List<Line> lines, Step parent)
     {
@@ -613,7 +615,7 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
             // A line whose target code matches no step keeps a null TargetStep and is skipped when
             // routing.
             line.TargetStep = steps.FirstOrDefault(p => p.Code.Equals(line.Target));
-            if (line.TargetStep != null)
+            if (line.TargetStep != null && !lines.Any(p => p.Source.Equals(line.Target) && p.SourceStep != null))
             {
                 FillDefinition(steps, lines, line.TargetStep);
             }

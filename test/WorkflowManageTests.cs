@@ -24,6 +24,11 @@ public class WorkflowManageTests : WorkflowTestBase
             Assert.Equal("End", step.Children[0].TargetStep.Code);
             Assert.Equal(U1, Assert.Single(step.Participant.Users));
         }
+
+        var loop = await SaveDefinitionAsync("loop", [Step("Start"), Step("A"), Step("B"), Step("End")],
+            Line("Start", "A"), Line("A", "B"), Line("B", "A"), Line("B", "End"));
+        var linked = (await manage.LoadDefinitionAsync(loop.Id)).Steps.Single(s => s.Code == "A");
+        Assert.Equal(["B", "Start"], linked.Parents.Select(l => l.SourceStep.Code).Order());
     }
 
     [Fact]
@@ -69,9 +74,9 @@ public class WorkflowManageTests : WorkflowTestBase
     }
 
     [Fact]
-    public async Task A_chain_of_two_approved_JointlySign_steps_ends_passed()
+    public async Task A_chain_of_two_approved_JointlySign_steps_and_a_CounterSign_step_without_users_ends_passed()
     {
-        var definition = await SaveChainAsync("chain", Step("A", SignType.JointlySign, U1), Step("B", SignType.JointlySign, U2));
+        var definition = await SaveChainAsync("chain", Step("A", SignType.JointlySign, U1), Step("E", SignType.CounterSign), Step("B", SignType.JointlySign, U2));
         var instance = await Get<IWorkflowManage>().StartInstanceAsync(definition.Id, U1);
         await DecideAsync(instance.Id, U1);
         await DecideAsync(instance.Id, U2);
@@ -127,6 +132,8 @@ public class WorkflowManageTests : WorkflowTestBase
         Assert.Equal([1, -1], pointer.Items.OrderBy(i => i.SortIndex).Select(i => i.Flag));
         Assert.Equal([typeof(ActivityItemCompletedEto), typeof(ActivityCompletedEto), typeof(WorkflowCompletedEto)], Events.Select(e => e.GetType()));
         await Assert.ThrowsAsync<UserFriendlyException>(() => Get<IWorkflowManage>().CancelInstanceAsync(instance.Id));
+        var cancelledItem = pointer.Items.Single(i => i.To == U2);
+        await Assert.ThrowsAsync<BusinessException>(() => Get<IWorkflowManage>().ExecutePointerItemAsync(cancelledItem.Id, new ApprovalResult { UserId = U2, Result = 1 }));
     }
 
     [Fact]
