@@ -317,7 +317,7 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
                 // The approver's position in the freshly resolved user list decides who comes
                 // next; with three users, approval by index 2 closes the pointer, approval by
                 // index 0 opens an item for index 1.
-                var index = users.IndexOf(result.UserId) as int?;
+                var index = users.IndexOf(result.UserId);
                 if (index == users.Count - 1)
                 {
                     pointerFinish = true;
@@ -328,9 +328,9 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
                     {
                         InstanceId = pointer.InstanceId,
                         ExecutionPointerId = pointer.Id,
-                        To = users[(int)(index + 1)],
+                        To = users[index + 1],
                         StartOn = _clock.Now,
-                        SortIndex = (int)(index + 1)
+                        SortIndex = index + 1
                     };
                     await _executionPointerItemRepository.InsertAsync(model).ConfigureAwait(false);
                     await _eventBus.PublishAsync(new ActivityItemStartedEto
