@@ -510,19 +510,19 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
             }
         }
 
-        var pointer2 = await _executionPointerRepository.FindAsync(p => p.StepId.Equals(step.Id) && p.InstanceId.Equals(instanceId)).ConfigureAwait(false);
-        if (pointer2 != null)
+        var stepPointer = await _executionPointerRepository.FindAsync(p => p.StepId.Equals(step.Id) && p.InstanceId.Equals(instanceId)).ConfigureAwait(false);
+        if (stepPointer != null)
         {
             // The pointer is done once none of its items is open; an empty item list counts as
             // done and passed.
-            pointer2.Flag = pointer2.Items.Any(p => p.Flag == 0) ? 0 : 1;
-            pointer2.Result = 0;
-            if (pointer2.Flag == 1)
+            stepPointer.Flag = stepPointer.Items.Any(p => p.Flag == 0) ? 0 : 1;
+            stepPointer.Result = 0;
+            if (stepPointer.Flag == 1)
             {
-                pointer2.FinishOn = _clock.Now;
-                if (step.Participant == null || pointer2.Items.Count == 0)
+                stepPointer.FinishOn = _clock.Now;
+                if (step.Participant == null || stepPointer.Items.Count == 0)
                 {
-                    pointer2.Result = 1;
+                    stepPointer.Result = 1;
                 }
                 else
                 {
@@ -531,11 +531,11 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
                         case SignType.CounterSign:
                             // Pass percentage is approvals over all items, e.g. 2 of 3 approvals
                             // gives about 66.7, which fails a PassPercentage of 70.
-                            var per = (100d * pointer2.Items.Count(p => p.Result == 1)) / pointer2.Items.Count;
-                            pointer2.Result = per >= step.Participant.PassPercentage ? 1 : -1;
+                            var per = (100d * stepPointer.Items.Count(p => p.Result == 1)) / stepPointer.Items.Count;
+                            stepPointer.Result = per >= step.Participant.PassPercentage ? 1 : -1;
                             break;
                         case SignType.JointlySign:
-                            pointer2.Result = pointer2.Items.Any(p => p.Result == -1) ? -1 : 1;
+                            stepPointer.Result = stepPointer.Items.Any(p => p.Result == -1) ? -1 : 1;
                             break;
                         default:
                             break;
@@ -555,20 +555,20 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
         {
             return 0;
         }
-        await _executionPointerRepository.UpdateAsync(pointer2).ConfigureAwait(false);
-        if (pointer2.Flag != 0)
+        await _executionPointerRepository.UpdateAsync(stepPointer).ConfigureAwait(false);
+        if (stepPointer.Flag != 0)
         {
             await _eventBus.PublishAsync(new ActivityCompletedEto
             {
-                ExecutionPointerId = pointer2.Id,
-                InstanceId = pointer2.InstanceId,
-                Flag = pointer2.Flag,
-                Result = pointer2.Result,
-                StepId = pointer2.StepId,
+                ExecutionPointerId = stepPointer.Id,
+                InstanceId = stepPointer.InstanceId,
+                Flag = stepPointer.Flag,
+                Result = stepPointer.Result,
+                StepId = stepPointer.StepId,
                 StepType = step.Shape
             }).ConfigureAwait(false);
         }
-        if (pointer2.Result == -1)
+        if (stepPointer.Result == -1)
         {
             return -1;
         }
