@@ -61,13 +61,13 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
         return definition;
     }
 
-    public async Task<Instance> StartInstanceAsync(Guid definitionId, Guid @from, Dictionary<string, object> inputs = null)
+    public async Task<Instance> StartInstanceAsync(Guid definitionId, Guid from, Dictionary<string, object> inputs = null)
     {
         var definition = await LoadDefinitionAsync(definitionId).ConfigureAwait(false);
         return await WorkflowStartAsync(definition, from, inputs).ConfigureAwait(false);
     }
 
-    public async Task<Instance> StartInstanceAsync(string definitionCode, int version, Guid @from, Dictionary<string, object> inputs = null)
+    public async Task<Instance> StartInstanceAsync(string definitionCode, int version, Guid from, Dictionary<string, object> inputs = null)
     {
         var definition = await LoadDefinitionAsync(definitionCode, version).ConfigureAwait(false);
         return await WorkflowStartAsync(definition, from, inputs).ConfigureAwait(false);
@@ -440,12 +440,12 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
     /// Inputs are copied into the instance's extra properties, where line conditions and
     /// participant lookups can read them.
     /// </summary>
-    private async Task<Instance> WorkflowStartAsync(Definition definition, Guid @from, Dictionary<string, object> inputs = null)
+    private async Task<Instance> WorkflowStartAsync(Definition definition, Guid from, Dictionary<string, object> inputs = null)
     {
         Check.NotNull(definition, nameof(definition));
         var instance = new Instance
         {
-            From = @from,
+            From = from,
             DefinitionCode = definition.Code,
             DefinitionVersion = definition.Version,
             DefinitionId = definition.Id,
