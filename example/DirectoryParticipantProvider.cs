@@ -78,9 +78,9 @@ public class DirectoryParticipantProvider : IParticipantProvider, ISingletonDepe
     /// <summary>
     /// The secretary of the organisation unit of the user with the given id.
     /// </summary>
-    public async Task<Guid?> GetUserOuSecretaryAsync(Guid ouId)
+    public async Task<Guid?> GetUserOuSecretaryAsync(Guid userId)
     {
-        var user = FindUser(ouId);
+        var user = FindUser(userId);
         return user == null ? null : await GetOuSecretaryAsync(user.OuId);
     }
 }

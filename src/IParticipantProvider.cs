@@ -33,6 +33,6 @@ namespace IxvoLio.Abp.Workflow
         Task<Guid?> GetUserOuLeaderAsync(Guid userId);
 
         /// <summary>获取用户所属组织的联系人</summary>
-        Task<Guid?> GetUserOuSecretaryAsync(Guid ouId);
+        Task<Guid?> GetUserOuSecretaryAsync(Guid userId);
     }
 }

@@ -43,7 +43,7 @@ public class TestParticipantProvider : IParticipantProvider, ISingletonDependenc
     public Task<Guid?> GetOuSecretaryAsync(Guid ouId) => Task.FromResult<Guid?>(null);
     public Task<List<Guid>> GetLeaderAsync(Guid userId, int layerIndex = 1) => Task.FromResult(new List<Guid>());
     public Task<Guid?> GetUserOuLeaderAsync(Guid userId) => Task.FromResult<Guid?>(null);
-    public Task<Guid?> GetUserOuSecretaryAsync(Guid ouId) => Task.FromResult<Guid?>(null);
+    public Task<Guid?> GetUserOuSecretaryAsync(Guid userId) => Task.FromResult<Guid?>(null);
 }
 
 /// <summary>
