@@ -146,8 +146,8 @@ public class WorkflowManage : IWorkflowManage, ITransientDependency
                     var queryGroups = _jsonSerializer.Deserialize<List<QueryGroup>>(condition);
                     if (queryGroups is not null)
                     {
-                        var jsonObject = _dataResolver.Resolver(instance);
-                        if (!_dynamicEval.FilterEval(queryGroups, jsonObject))
+                        var inputData = _dataResolver.Resolver(instance);
+                        if (!_dynamicEval.FilterEval(queryGroups, inputData))
                         {
                             continue;
                         }
